@@ -47,14 +47,14 @@ namespace Solrerex.Web.URLManager
 
                 SetLastOpenTime();
 
-                // The count is read before the increment, so GetOpenCount2 returns the stored
-                // total without this session's bump; the file alone holds the new value.
+                // The count is bumped before it is kept, so GetOpenCount2 returns the same total
+                // as the file holds, this session's bump included.
                 lvOpenCount = GetOpenCount();
                 // Only the calendar date is compared, so several opens on one day add one in
                 // total. On a first run LastOpenTime is empty, reads as now, and nothing is added.
                 if (lvToday != lvLastTime)
                 {
-                    SetOpenCount(lvOpenCount + 1);
+                    SetOpenCount(++lvOpenCount);
                 }
 
                 mOpenCount = lvOpenCount;
