@@ -19,11 +19,12 @@ namespace AutoUpdate.Tests
         public ProgramTests()
         {
             mBin = Path.Combine(Folder, "bin");
-            Directory.CreateDirectory(Path.Combine(Folder, "data", "config"));
+            string lvConfigFolder = Path.Combine(Folder, "data", "config");
+            Directory.CreateDirectory(lvConfigFolder);
             Directory.CreateDirectory(mBin);
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AutoUpdate.exe"), Path.Combine(mBin, "AutoUpdate.exe"));
-            File.WriteAllText(Path.Combine(Folder, "data", "config", "System.ini"), "[Application]\r\nNewMD5=m1\r\nClientMD5=old\r\n[Main]\r\nFolderWidth=250\r\n");
-            mIni = new IniFile(Path.Combine(Folder, "data", "config", "System.ini"));
+            File.WriteAllText(Path.Combine(lvConfigFolder, "System.ini"), "[Application]\r\nNewMD5=m1\r\nClientMD5=old\r\n[Main]\r\nFolderWidth=250\r\n");
+            mIni = new IniFile(Path.Combine(lvConfigFolder, "System.ini"));
         }
 
         /// <summary>
