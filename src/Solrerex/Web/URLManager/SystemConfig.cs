@@ -156,10 +156,10 @@ namespace Solrerex.Web.URLManager
         /// <summary>
         /// 保存次数
         /// </summary>
-        /// <param name="ExcelWidth"></param>
-        private static void SetOpenCount(int ExcelWidth)
+        /// <param name="OpenCount"></param>
+        private static void SetOpenCount(int OpenCount)
         {
-            iniFile.Write("Application", "OpenCount", ExcelWidth.ToString());
+            iniFile.Write("Application", "OpenCount", OpenCount.ToString());
         }
 
 
