@@ -40,9 +40,7 @@ namespace Solrerex.Web.URLManager
 
                 // The previous open time has to be read before SetLastOpenTime overwrites it, or
                 // the day comparison below would always see today.
-                DateTime LastIniDate = GetLastOpenTime();
-
-                lvLastTime = LastIniDate.Date;
+                lvLastTime = GetLastOpenTime().Date;
                 lvToday = DateTime.Now.Date;
 
                 SetLastOpenTime();
@@ -204,8 +202,7 @@ namespace Solrerex.Web.URLManager
         /// <returns></returns>
         private static string ReadClientMD5()
         {
-            string ReturnValue = iniFile.Read("Application", "ClientMD5").Trim();
-            return ReturnValue;
+            return iniFile.Read("Application", "ClientMD5").Trim();
         }
 
         /// <summary>
@@ -232,8 +229,7 @@ namespace Solrerex.Web.URLManager
         /// <returns></returns>
         private static string ReadNewMD5()
         {
-            string ReturnValue = iniFile.Read("Application", "NewMD5").Trim();
-            return ReturnValue;
+            return iniFile.Read("Application", "NewMD5").Trim();
         }
 
 
