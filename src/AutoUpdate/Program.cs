@@ -29,10 +29,10 @@ namespace AutoUpdate
                 // The config folder sits under the parent of this program's folder, e.g. a start
                 // path of X\bin gives X\data\config.
                 string lvFilePath = lvDi.Parent.FullName;
-                string lvConfigFile = lvFilePath + "\\data\\config";
+                string lvConfigFolder = lvFilePath + "\\data\\config";
 
                 //配置文件所在文件夹
-                SystemConfig.FileFolder = lvConfigFile;
+                SystemConfig.FileFolder = lvConfigFolder;
 
                 // The new MD5 doubles as the name of the download folder; if it is empty or the
                 // folder is absent, GetFiles throws and the outer catch ends the run with the
@@ -49,7 +49,7 @@ namespace AutoUpdate
 
                 bool lvSucceeded;
 
-                int lvFileIndex;
+                int lvTryCount;
 
                 int lvSucceedCount = 0;
 
@@ -65,13 +65,13 @@ namespace AutoUpdate
                     lvSucceeded = false;
 
                     //尝试次数
-                    lvFileIndex = 0;
+                    lvTryCount = 0;
 
                     //试复制5次，如果复制失败则认为此次操作失败，且这次升级失败。
                     //有可能主程序中有个别的类在调用主程序目录中的其他类库，导致不能更新。
                     do
                     {
-                        lvFileIndex++;
+                        lvTryCount++;
 
                         // A failed copy (for example a file still locked) is swallowed and retried
                         // after one second, up to five tries, so one file can hold the run for
@@ -98,7 +98,7 @@ namespace AutoUpdate
                             Thread.Sleep(1000);
                         }
 
-                    } while (!lvSucceeded && lvFileIndex < 5);
+                    } while (!lvSucceeded && lvTryCount < 5);
 
                 }
 
