@@ -34,9 +34,9 @@ namespace AutoUpdate
                 //配置文件所在文件夹
                 SystemConfig.FileFolder = lvConfigFolder;
 
-                // The new MD5 doubles as the name of the download folder; if it is empty or the
-                // folder is absent, GetFiles throws and the outer catch ends the run with the
-                // status unchanged.
+                // The new MD5 doubles as the name of the download folder; if that folder is
+                // absent, GetFiles throws and the outer catch ends the run with the status
+                // unchanged.
                 string lvNewMD5 = SystemConfig.GetNewMD5();
                 //源文件位置
                 string lvSourcePath = Application.StartupPath + "\\temp\\output\\" + lvNewMD5;
